@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SoundSetting : MonoBehaviour
+{
+    public static bool checkShotTurret = false;
+}
