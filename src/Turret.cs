@@ -184,10 +184,10 @@ public class Turret : MonoBehaviour
 
     IEnumerator _TimeSlowTarget(ENEMY _e)
     {
-        // After TimeIceSlowNotHit seconds the enemy's speed is restored through _GetSpeed, even if
+        // After TimeIceSlowNotHit seconds the enemy's speed is restored through _GetSpeed, unless
         // it is still being frozen.
         yield return new WaitForSeconds(TimeIceSlowNotHit);
-        _e._GetSpeed();
+        if (_e == null || target != _e.transform) _e._GetSpeed();
 
     }
 
@@ -269,8 +269,7 @@ public class Turret : MonoBehaviour
     {
         SoundSetting.checkShotTurret = true;
 
-        // Advances to the next fire point first, then plays its effect and stops the previous one;
-        // the wrap from the last point to 0 leaves the last effect playing.
+        // Advances to the next fire point first, then plays its effect and stops the previous one.
         _checkPointFireAndEffect();
         if (numberFirePoint != 0)
         {
@@ -280,6 +279,7 @@ public class Turret : MonoBehaviour
         else
         {
             _particleSystem[numberFirePoint].Play();
+            if (firePoint.Length > 1) _particleSystem[firePoint.Length - 1].Stop();
         }
 
         // Sound plays once per target acquisition, not per shot.
@@ -360,9 +360,8 @@ public class Turret : MonoBehaviour
         IceTrial.Dir = Vector3.Distance(transform.position, target.position) - 25f;
         IceTrial.gameObject.SetActive(true);
         ENEMY enemySlow = target.GetComponent<ENEMY>();
-        // Speed is lowered by speedSlow every physics step while positive; once at or below zero
-        // it is clamped to 0.
-        if (enemySlow.speed > 0)
+        // Speed is lowered by speedSlow every physics step while above it; else it is set to 0.
+        if (enemySlow.speed > speedSlow)
         {
             enemySlow.speed -= speedSlow;
         }

@@ -74,10 +74,13 @@ public class GameTests
     [Fact]
     public void IceSlowsAndDamagesThenSpeedComesBack()
     {
-        Build(2, 1);
+        Turret ice = Build(2, 1);
         ENEMY air = w.enemies[1];
-        Engine.Run(0.6f);
-        Assert.True(air.speed < 3f);
+        ice.speedSlow = 2f;
+        Engine.Run(0.04f);
+        Assert.Equal(0f, air.speed);
+        Engine.Run(1.5f);
+        Assert.Equal(0f, air.speed);
         Assert.True(air.heart < 30f);
         air.transform.position = new Vector3(3f, 3f, 30f);
         Engine.Run(1f);
