@@ -147,10 +147,9 @@ public class Turret : MonoBehaviour
                     if (useIceSlower)
                     {
                         
-                        ENEMY whatToSlow = nearestEnemy.GetComponent<ENEMY>();
-                        if (whatToSlow.speed < whatToSlow.FirtSpeed)
+                        if (whatType.speed < whatType.FirtSpeed)
                         {
-                            StartCoroutine(_TimeSlowTarget(whatToSlow));
+                            StartCoroutine(_TimeSlowTarget(whatType));
                         }
                         
                         
