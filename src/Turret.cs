@@ -186,7 +186,7 @@ public class Turret : MonoBehaviour
         // After TimeIceSlowNotHit seconds the enemy's speed is restored through _GetSpeed, unless
         // it is still being frozen.
         yield return new WaitForSeconds(TimeIceSlowNotHit);
-        if (_e == null || target != _e.transform) _e._GetSpeed();
+        if (_e != null && target != _e.transform) _e._GetSpeed();
 
     }
 
